@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LevelPigDoctorManager : MonoBehaviour
+{
+    [Header("Level configuration")]
+    public Transform[] gamePhases;
+}
