@@ -1,0 +1,104 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: the engine and the game's statics start afresh, as at a new start of the game.
+/// </summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        EngineHost.Reset();
+        foreach (Type type in typeof(MenuManager).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition)
+            {
+                continue;
+            }
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            type.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    protected static GameObject Node(Transform parent, string path, params Type[] components)
+    {
+        return Scenes.Node(parent, path, components);
+    }
+
+    protected static T Add<T>(Transform parent, string path) where T : Component
+    {
+        return Scenes.Add<T>(parent, path);
+    }
+
+    /// <summary>
+    /// Picks the item up where it stands, drags it to point for a frame and drops it there.
+    /// </summary>
+    protected static void Drag(GameObject item, Vector3 point)
+    {
+        EngineHost.BeginDrag(item, item.transform.position);
+        EngineHost.DragTo(item, point);
+        EngineHost.Frame();
+        EngineHost.EndDrag(item, point);
+    }
+
+    /// <summary>
+    /// Starts the game where the player starts it and runs it to the main menu.
+    /// </summary>
+    protected static MenuManager StartGame()
+    {
+        Scenes.Register();
+        Application.LoadLevel("Intro");
+        EngineHost.Run(7);
+        return GameObject.Find("Canvas").GetComponent<MenuManager>();
+    }
+
+    /// <summary>
+    /// A basket of five slots at position, as the fruit stand's baskets are built.
+    /// </summary>
+    protected static BasketClass Basket(Transform parent, Vector3 position)
+    {
+        GameObject basket = Node(parent, "Basket", typeof(BoxCollider2D));
+        basket.transform.position = position;
+        basket.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        for (int i = 0; i < 5; i++)
+        {
+            Node(basket.transform, "TargetsHolder/Slot" + i + "/TargetImage", typeof(UnityEngine.UI.Image)).transform.parent.localPosition = new Vector3(i * 0.2f - 0.4f, 0, 0);
+        }
+        Node(basket.transform, "BasketFull", typeof(UnityEngine.UI.Image)).SetActive(false);
+        Node(basket.transform, "Indicator/Label", typeof(UnityEngine.UI.Image));
+        basket.AddComponent<UnityEngine.UI.Image>();
+        basket.AddComponent<BasketClass>();
+        basket.AddComponent<TargetCondition_Basket>();
+        return basket.GetComponent<BasketClass>();
+    }
+
+    /// <summary>
+    /// A draggable item at position with the given targets and a hidden rotten look.
+    /// </summary>
+    protected static ItemDrag Item(Transform parent, Vector3 position, params Component[] targets)
+    {
+        GameObject item = Node(parent, "Item", typeof(UnityEngine.UI.Image), typeof(BoxCollider2D), typeof(BasicEffects_Other), typeof(ItemDrag));
+        Node(item.transform, "Rotten", typeof(UnityEngine.UI.Image), typeof(BasicEffects_Other)).SetActive(false);
+        item.transform.position = position;
+        foreach (Component target in targets)
+        {
+            item.GetComponent<ItemDrag>().targets.Add(target.GetComponent<Collider2D>());
+        }
+        return item.GetComponent<ItemDrag>();
+    }
+
+    protected static T Find<T>(string path)
+    {
+        return GameObject.Find(path).GetComponent<T>();
+    }
+}

@@ -1,0 +1,48 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The game starts where the player starts it, and what it keeps survives a restart.
+/// </summary>
+public class StartTests : GameTest
+{
+    [Fact]
+    public void The_game_goes_from_its_first_scene_to_the_map()
+    {
+        StartGame();
+        EngineHost.Click(GameObject.Find("Canvas/ButtonPlay"));
+        EngineHost.Run(3);
+
+        Assert.Equal("MapScene", Application.loadedLevelName);
+        Assert.True(Find<Button>("Content/LevelButton0").interactable);
+        Assert.False(Find<Button>("Content/LevelButton1").interactable);
+    }
+
+    [Fact]
+    public void Coins_are_saved_shown_and_read_back_after_a_restart()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        EngineHost.PrefsFile = file;
+        Add<Text>(null, "Canvas/UIButtonsHolder/CoinsBg/AnimationHolder/CoinsTxt");
+
+        GlobalVariables.ChangeCoins(5);
+        GlobalVariables.ChangeCoins(-2);
+        Assert.Equal("3", Find<Text>("CoinsTxt").text);
+        EngineHost.Reset();
+        Assert.Equal(0, GlobalVariables.coins);
+        EngineHost.PrefsFile = file;
+
+        Assert.Equal(3, GlobalVariables.coins);
+        File.Delete(file);
+    }
+
+    [Fact]
+    public void The_tutorial_tap_area_draws_nothing()
+    {
+        RaycastTarget area = Add<RaycastTarget>(null, "CharacterTutorial");
+
+        Assert.Empty(EngineHost.PopulateMesh(area));
+    }
+}
