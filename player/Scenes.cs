@@ -121,10 +121,10 @@ public static class Scenes
         Add<Text>(dialog.transform, "AnimationHolder/Body/HeaderHolder/TextHeader");
         Add<Text>(dialog.transform, "AnimationHolder/Body/ContentHolder/TextBG/TextDialog");
         GameObject home = PopUp(popUps, "PopUpDialogHome", menu, "ButtonsHolder/ButtonYes", "ButtonsHolder/ButtonNo");
-        Add<NativeAdStatic>(home.transform, "NativeAd/Body/NativeAdWithoutCover");
+        NativeAd(home.transform, "NativeAd/Body/NativeAdWithoutCover");
         GameObject completed = PopUp(popUps, "PopUpLevelCompleted", menu, "ButtonExit");
         Add<Text>(completed.transform, "AnimationHolder/Body/ContentCoins/CoinsEarned");
-        Add<NativeAdStatic>(completed.transform, "NativeAd/Body/NativeAdWithoutCover");
+        NativeAd(completed.transform, "NativeAd/Body/NativeAdWithoutCover");
         menu.disabledObjects = new[] { PopUp(popUps, "PopUpRate", menu, "ButtonExit"), shop, message, dialog,
             PopUp(popUps, "PopUpDialogVideo", menu, "ButtonsHolder/ButtonYes", "ButtonsHolder/ButtonNo"), home, completed };
 
@@ -138,12 +138,18 @@ public static class Scenes
         EngineHost.Persist(tutorial.continueButtonHolder.GetComponent<Button>().onClick, tutorial.HideCharacterTutorial);
         menu.characterTutorial = tutorial;
 
-        NativeAdStatic nativeAd = Add<NativeAdStatic>(canvas, "NativeAdHolder");
+        menu.nativeAdHolder = NativeAd(canvas, "NativeAdHolder");
+        return menu;
+    }
+
+    static NativeAdStatic NativeAd(Transform parent, string path)
+    {
+        NativeAdStatic nativeAd = Add<NativeAdStatic>(parent, path);
         nativeAd.admobNativeAdHolder = Node(nativeAd.transform, "AdmobNativeAd");
         nativeAd.crossPromoNativeAdHolder = Node(nativeAd.transform, "CrossPromoNativeAd");
+        nativeAd.crossPromoNativeAdHolder.SetActive(false);
         nativeAd.dualAdUrl = "https://example.com/dual-ad";
-        menu.nativeAdHolder = nativeAd;
-        return menu;
+        return nativeAd;
     }
 
     /// <summary>

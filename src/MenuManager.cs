@@ -159,7 +159,7 @@ public class MenuManager : MonoBehaviour
 
             if (Rate.alreadyRated == 0)
             {
-                // The count is only read and reset here; at 6 or more it is zeroed and the rate
+                // SplashScene counts the starts; at 6 or more the count is zeroed and the rate
                 // pop-up shown instead of the loading hide and ads.
                 Rate.appStartedNumber = PlayerPrefs.GetInt("appStartedNumber");
 

@@ -413,19 +413,40 @@ public class SoundManager : MonoBehaviour {
     #endregion
     // -----------------------------------------------------------------------
     //Static verzije
+    // Each takes the name of an AudioSource field, e.g. "itemSpray", and follows the soundOn rule of
+    // the methods above.
     public static void PlaySound(string s)
     {
-        Debug.Log("Ova funkcija da se sredi. Poziva se: " + s);
+        AudioSource source = GetSound(s);
+        if (source != null && source.clip != null && soundOn == 1)
+        {
+            source.Play();
+        }
     }
 
     public static void StopSound(string s)
     {
-        Debug.Log("Ova funkcija da se sredi. Poziva se: " + s);
+        AudioSource source = GetSound(s);
+        if (source != null && source.clip != null && soundOn == 1)
+        {
+            source.Stop();
+        }
     }
 
     public static bool IsSoundPlaying(string s)
     {
-        Debug.Log("Ova funkcija da se sredi. Poziva se: " + s);
-        return false;
+        AudioSource source = GetSound(s);
+        return source != null && source.isPlaying;
+    }
+
+    static AudioSource GetSound(string s)
+    {
+        System.Reflection.FieldInfo field = typeof(SoundManager).GetField(s);
+        if (Instance == null || field == null || field.FieldType != typeof(AudioSource))
+        {
+            Debug.LogWarning("No sound named " + s);
+            return null;
+        }
+        return (AudioSource)field.GetValue(Instance);
     }
 }

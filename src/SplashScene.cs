@@ -12,6 +12,11 @@ public class SplashScene : MonoBehaviour {
 	{
 		sceneToLoad = "MainScene";
 		StartCoroutine (LoadScene ());
+
+		// Each start is counted; MenuManager shows the rate pop-up once the count reaches 6.
+		appStartedNumber = PlayerPrefs.GetInt ("appStartedNumber") + 1;
+		PlayerPrefs.SetInt ("appStartedNumber", appStartedNumber);
+		PlayerPrefs.Save ();
 		
 		// Runs in the same frame the load coroutine starts, well before the 3 second wait ends.
 		AdsManager.Instance.Initialize ();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -10,23 +12,21 @@ using Xunit;
 /// </summary>
 public abstract class GameTest
 {
+    static Dictionary<FieldInfo, object> startValues;
+
     protected GameTest()
     {
         EngineHost.Reset();
-        foreach (Type type in typeof(MenuManager).Assembly.GetTypes())
+        if (startValues == null)
         {
-            if (type.IsGenericTypeDefinition)
-            {
-                continue;
-            }
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!field.IsLiteral && !field.IsInitOnly)
-                {
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                }
-            }
-            type.TypeInitializer?.Invoke(null, null);
+            startValues = typeof(MenuManager).Assembly.GetTypes().Where(type => !type.IsGenericTypeDefinition)
+                .SelectMany(type => type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(field => !field.IsLiteral && !field.IsInitOnly)
+                .ToDictionary(field => field, field => field.GetValue(null));
+        }
+        foreach (KeyValuePair<FieldInfo, object> start in startValues)
+        {
+            start.Key.SetValue(null, start.Value);
         }
     }
 
