@@ -207,12 +207,20 @@ public static class Scenes
         EngineHost.Persist(Add<Button>(map, "UnlockButton").onClick, mapManager.UnlockButton);
         EngineHost.Persist(Add<Button>(map, "ResetButton").onClick, mapManager.ResetButton);
 
-        GameObject chest = Node(map, "TimedChest", typeof(Button));
+        TimedChest(map).secondsToWait = 20;
+    }
+
+    /// <summary>
+    /// A chest that pays coins when its wait is over.
+    /// </summary>
+    public static MapButtonTimer TimedChest(Transform parent)
+    {
+        GameObject chest = Node(parent, "TimedChest", typeof(Button));
         Text timerText = Add<Text>(chest.transform, "Clock/TimerText");
         MapButtonTimer timer = chest.AddComponent<MapButtonTimer>();
         timer.timerText = timerText;
         timer.timerFinishedAnimator = Add<Animator>(chest.transform, "ChestAnimation");
-        timer.secondsToWait = 20;
         EngineHost.Persist(chest.GetComponent<Button>().onClick, timer.CollectReward);
+        return timer;
     }
 }

@@ -105,6 +105,24 @@ public class MapButtonTimer : MonoBehaviour
 
     public void RewardTime()
     {
+        if (rewardReady)
+        {
+            return;
+        }
+
+        // Takes rewardTick off the running wait; CTimer shows the shorter wait from its next tick.
+        endTime = endTime.Subtract(rewardTick);
+        timeDifference = endTime.Subtract(currentTime);
+
+        if (timeDifference <= TimeSpan.Zero)
+        {
+            TimerFinished();
+        }
+        else
+        {
+            PlayerPrefs.SetString("MapButtonTimer" + name.ToString(), endTime.ToString());
+            PlayerPrefs.Save();
+        }
     }
 
     void TimerFinished()

@@ -124,9 +124,10 @@ public class MiniGameManager : MonoBehaviour
     public void ResetGameData()
     {
         Debug.Log("Reseting level lock status");
-        // Also wipes every MapButtonTimer key; the static lastLevelUnlocked and gameFinished
-        // values are not reset here.
+        // Also wipes every MapButtonTimer key.
         PlayerPrefs.DeleteAll();
+        lastLevelUnlocked = 0;
+        gameFinished = false;
 
         gameData.levels[0].miniGameLockType = EMiniGameLockType.Unlocked;
 
