@@ -73,6 +73,15 @@ public static class Scenes
     {
         Node(null, "SplashScene", typeof(SplashScene));
 
+        Sound();
+        Add<MiniGameManager>(null, "MiniGameManager").gameData = GameData();
+    }
+
+    /// <summary>
+    /// The SoundManager with an AudioSource and a clip for each of its sounds.
+    /// </summary>
+    public static SoundManager Sound()
+    {
         SoundManager sound = Add<SoundManager>(null, "SoundManager");
         foreach (FieldInfo field in typeof(SoundManager).GetFields())
         {
@@ -83,8 +92,7 @@ public static class Scenes
                 field.SetValue(sound, source);
             }
         }
-
-        Add<MiniGameManager>(null, "MiniGameManager").gameData = GameData();
+        return sound;
     }
 
     /// <summary>

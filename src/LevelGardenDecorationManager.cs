@@ -22,6 +22,7 @@ public class LevelGardenDecorationManager : MonoBehaviour
 
     void Start()
     {
+        buttonNext.SetActive(false);
 
         // A nonzero counter means the phases were finished on an earlier visit, so the scene opens
         // straight in decoration mode with the phase area hidden.
@@ -60,7 +61,6 @@ public class LevelGardenDecorationManager : MonoBehaviour
         ChangeFlower4(GlobalVariables.flower4Index);
 
 
-        buttonNext.SetActive(false);
         itemsInCurrentPhase = gamePhases[0].FindChild("ItemsHolder").childCount;
 
         //Disable all phases and Enable first phase

@@ -29,8 +29,8 @@ public class DragTests : GameTest
     [Fact]
     public void An_item_dropped_on_its_basket_is_done_and_settles_in_a_free_slot()
     {
-        BasketClass basket = Basket(null, new Vector3(5, 0, 0));
-        ItemDrag item = Counted(Item(null, Vector3.zero, basket));
+        BasketClass basket = Basket(null, "Basket", new Vector3(5, 0, 0));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero, basket));
 
         Drag(item.gameObject, new Vector3(5, 0, 0));
         EngineHost.Run(1);
@@ -46,8 +46,8 @@ public class DragTests : GameTest
     [Fact]
     public void A_full_basket_shows_its_sign_takes_nothing_and_the_item_goes_back()
     {
-        BasketClass basket = Basket(null, new Vector3(5, 0, 0));
-        ItemDrag item = Counted(Item(null, new Vector3(1, 1, 0), basket));
+        BasketClass basket = Basket(null, "Basket", new Vector3(5, 0, 0));
+        ItemDrag item = Counted(Item(null, "Item", new Vector3(1, 1, 0), basket));
         foreach (Transform slot in new System.Collections.Generic.List<Transform>(basket.availableTargets.Keys))
         {
             basket.availableTargets[slot] = true;
@@ -68,7 +68,7 @@ public class DragTests : GameTest
     public void A_stay_target_finishes_the_item_only_after_its_period()
     {
         TargetCondition_FinishAfterPeriodOfTime target = TimedTarget(new Vector3(3, 0, 0), EEffectTriggerEnum.OnTriggerStay, 0.5f);
-        ItemDrag item = Counted(Item(null, Vector3.zero, target));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero, target));
 
         EngineHost.BeginDrag(item.gameObject, Vector2.zero);
         EngineHost.DragTo(item.gameObject, new Vector2(3, 0));
@@ -86,7 +86,7 @@ public class DragTests : GameTest
     {
         TargetCondition_FinishAfterPeriodOfTime enter = TimedTarget(new Vector3(3, 0, 0), EEffectTriggerEnum.OnTriggerEnter, 0.05f);
         TargetCondition_FinishAfterPeriodOfTime rub = TimedTarget(new Vector3(-3, 0, 0), EEffectTriggerEnum.OnRub, 0.05f);
-        ItemDrag item = Counted(Item(null, Vector3.zero, enter, rub));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero, enter, rub));
 
         EngineHost.BeginDrag(item.gameObject, Vector2.zero);
         for (int i = 0; i < 5; i++)
@@ -107,7 +107,7 @@ public class DragTests : GameTest
     public void An_off_target_drop_goes_back_and_an_item_that_is_not_draggable_stays_put()
     {
         TargetCondition_FinishAfterPeriodOfTime target = TimedTarget(new Vector3(3, 0, 0), EEffectTriggerEnum.OnTriggerEnter, 0);
-        ItemDrag item = Counted(Item(null, Vector3.zero, target));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero, target));
 
         Drag(item.gameObject, new Vector3(8, 8, 0));
         Assert.Equal(Vector3.zero, item.transform.position);
@@ -124,7 +124,7 @@ public class DragTests : GameTest
     [Fact]
     public void A_done_item_is_done_once_until_it_is_reset()
     {
-        ItemDrag item = Counted(Item(null, Vector3.zero));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero));
 
         item.ItemDone();
         item.ItemDone();
@@ -139,7 +139,7 @@ public class DragTests : GameTest
     [Fact]
     public void Effects_fade_an_item_out_and_softly_in()
     {
-        ItemDrag item = Counted(Item(null, Vector3.zero));
+        ItemDrag item = Counted(Item(null, "Item", Vector3.zero));
         GameObject rotten = item.transform.Find("Rotten").gameObject;
 
         item.GetComponent<BasicEffects_Other>().Effect_FadeOut(0.2f);

@@ -65,9 +65,9 @@ public abstract class GameTest
     /// <summary>
     /// A basket of five slots at position, as the fruit stand's baskets are built.
     /// </summary>
-    protected static BasketClass Basket(Transform parent, Vector3 position)
+    protected static BasketClass Basket(Transform parent, string name, Vector3 position)
     {
-        GameObject basket = Node(parent, "Basket", typeof(BoxCollider2D));
+        GameObject basket = Node(parent, name, typeof(BoxCollider2D));
         basket.transform.position = position;
         basket.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
         for (int i = 0; i < 5; i++)
@@ -75,6 +75,7 @@ public abstract class GameTest
             Node(basket.transform, "TargetsHolder/Slot" + i + "/TargetImage", typeof(UnityEngine.UI.Image)).transform.parent.localPosition = new Vector3(i * 0.2f - 0.4f, 0, 0);
         }
         Node(basket.transform, "BasketFull", typeof(UnityEngine.UI.Image)).SetActive(false);
+        Node(basket.transform, "Indicator", typeof(UnityEngine.UI.Image));
         Node(basket.transform, "Indicator/Label", typeof(UnityEngine.UI.Image));
         basket.AddComponent<UnityEngine.UI.Image>();
         basket.AddComponent<BasketClass>();
@@ -85,9 +86,9 @@ public abstract class GameTest
     /// <summary>
     /// A draggable item at position with the given targets and a hidden rotten look.
     /// </summary>
-    protected static ItemDrag Item(Transform parent, Vector3 position, params Component[] targets)
+    protected static ItemDrag Item(Transform parent, string name, Vector3 position, params Component[] targets)
     {
-        GameObject item = Node(parent, "Item", typeof(UnityEngine.UI.Image), typeof(BoxCollider2D), typeof(BasicEffects_Other), typeof(ItemDrag));
+        GameObject item = Node(parent, name, typeof(UnityEngine.UI.Image), typeof(BoxCollider2D), typeof(BasicEffects_Other), typeof(ItemDrag));
         Node(item.transform, "Rotten", typeof(UnityEngine.UI.Image), typeof(BasicEffects_Other)).SetActive(false);
         item.transform.position = position;
         foreach (Component target in targets)
