@@ -26,9 +26,8 @@ public class AnimEvents : MonoBehaviour {
     public void AddValueToThemometer()
     {
         thermometerValue += 0.2;
-        // The text runs one step ahead of the stored value: from 35.5, one call stores 35.7 and
-        // shows 35.9, rounded to one decimal.
-        thermometerText.text = Math.Round((thermometerValue+0.2),1).ToString();
+        // Shows the stored value rounded to one decimal: from 35.5, one call shows 35.7.
+        thermometerText.text = Math.Round(thermometerValue,1).ToString();
     }
     public void PlaySound(string soundName)
     {
