@@ -138,7 +138,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
     }
 
@@ -159,7 +158,6 @@ namespace UnityEngine
         [NonSerialized] Dictionary<int, float> weights = new Dictionary<int, float>();
 
         public void Play(string stateName) { Play(stateName, -1, 0); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0); }
         public void Play(string stateName, int layer, float normalizedTime) { playing[Math.Max(layer, 0)] = stateName; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)

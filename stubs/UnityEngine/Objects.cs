@@ -25,7 +25,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { if (obj) EngineHost.destroyQueue.Add(obj); }
         public static void DestroyImmediate(Object obj) { if (obj) EngineHost.DestroyNow(obj); }
@@ -37,7 +36,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return EngineHost.Clone(original, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return EngineHost.Clone(original, null); }
 
         public static Object FindObjectOfType(Type type)
         {
@@ -52,8 +50,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Component> components = new List<Component>();
         [NonSerialized] internal bool active = true, kept, isPrefab;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
