@@ -54,7 +54,7 @@ public class ItemDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
                 }
             }
         }
-        else if (target != null && target.effectTriggerEnum == EEffectTriggerEnum.OnRub)
+        if (target != null && target.effectTriggerEnum == EEffectTriggerEnum.OnRub)
         {
             CheckTarget(target);
         }

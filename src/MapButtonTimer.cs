@@ -105,7 +105,8 @@ public class MapButtonTimer : MonoBehaviour
 
     public void RewardTime()
     {
-        if (rewardReady)
+        // Only a running wait has its end time saved.
+        if (!PlayerPrefs.HasKey("MapButtonTimer" + name.ToString()))
         {
             return;
         }
