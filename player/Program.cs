@@ -27,7 +27,8 @@ public static class Program
             switch (words[0])
             {
                 case "wait":
-                    EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                    if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) goto default;
+                    EngineHost.Run(seconds);
                     break;
                 case "click":
                     GameObject target = Find(argument);
@@ -56,6 +57,7 @@ public static class Program
                     break;
             }
         }
+        PlayerPrefs.Save();
         Console.WriteLine("Quit in scene " + Application.loadedLevelName);
     }
 

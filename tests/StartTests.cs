@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,7 +22,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void Coins_are_saved_shown_and_read_back_after_a_restart()
+    public void Coins_and_what_the_player_left_unsaved_are_read_back_after_a_restart()
     {
         string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         EngineHost.PrefsFile = file;
@@ -35,6 +36,17 @@ public class StartTests : GameTest
         EngineHost.PrefsFile = file;
 
         Assert.Equal(3, GlobalVariables.coins);
+
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Console.SetIn(new StringReader("wait x\nwait 7\nclick Canvas/ButtonPlay\nwait 25\n"));
+        Program.Main(new[] { file });
+        Console.SetOut(console);
+        EngineHost.Reset();
+        EngineHost.PrefsFile = file;
+        Assert.Contains("> wait x" + Environment.NewLine + "Commands:", output.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("MapButtonRewardTimedChest"));
         File.Delete(file);
     }
 
