@@ -56,10 +56,18 @@ public abstract class GameTest
     /// </summary>
     protected static MenuManager StartGame()
     {
+        return Load("Intro", 7);
+    }
+
+    /// <summary>
+    /// Loads the scene as the player builds it, runs it for seconds and gives its Canvas's MenuManager.
+    /// </summary>
+    protected static MenuManager Load(string scene, float seconds = 0.1f)
+    {
         Scenes.Register();
-        Application.LoadLevel("Intro");
-        EngineHost.Run(7);
-        return GameObject.Find("Canvas").GetComponent<MenuManager>();
+        Application.LoadLevel(scene);
+        EngineHost.Run(seconds);
+        return Find<MenuManager>("Canvas");
     }
 
     /// <summary>

@@ -19,14 +19,6 @@ public class MenuTests : GameTest
         return popUp.activeSelf && popUp.GetComponent<Menu>().IsOpen;
     }
 
-    static MenuManager Load(string scene)
-    {
-        Scenes.Register();
-        Application.LoadLevel(scene);
-        EngineHost.Run(0.1f);
-        return Find<MenuManager>("Canvas");
-    }
-
     [Fact]
     public void Intro_and_splash_lead_to_the_main_menu_with_its_music()
     {
