@@ -37,8 +37,7 @@ public class AdsManager : MonoBehaviour
 
     public void HideBanner(bool hide)
     {
-        bannerVisible = !hide;
-        Debug.Log("Ads: banner " + (bannerVisible ? "shown" : "hidden"));
+        ShowBanner(!hide);
     }
 
     public void ShowBanner(bool show)
