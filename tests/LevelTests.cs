@@ -30,6 +30,16 @@ public class LevelTests : GameTest
         return phase;
     }
 
+    /// <summary>
+    /// count phases under Phases of one item each, straight under the phase; Phase0 has an empty
+    /// first child, so its item is child 1, where the car wash and horse care look for it.
+    /// </summary>
+    static Transform[] OneItemPhases(int count, UnityAction done)
+    {
+        Transform phases = Node(null, "Phases/Phase0/Holder").transform.parent.parent;
+        return Enumerable.Range(0, count).Select(i => Phase(phases, "Phase" + i, "", 1, done)).ToArray();
+    }
+
     static ItemDrag[] Items(Transform holder)
     {
         return holder.Cast<Transform>().Select(t => t.GetComponent<ItemDrag>()).Where(i => i != null).ToArray();
@@ -71,8 +81,7 @@ public class LevelTests : GameTest
         var manager = Node(null, "LevelCarWashManager").AddComponent<LevelCarWashManager>();
         manager.rewardCoins = 9;
         manager.sucsessParticles = Hidden("Particles");
-        Node(null, "Phases/Phase0/Holder");
-        manager.gamePhases = Enumerable.Range(0, 5).Select(i => Phase(GameObject.Find("Phases").transform, "Phase" + i, "", 1, manager.NextPhase)).ToArray();
+        manager.gamePhases = OneItemPhases(5, manager.NextPhase);
         EngineHost.Frame();
         Assert.False(manager.gamePhases[1].gameObject.activeSelf);
 
@@ -100,8 +109,7 @@ public class LevelTests : GameTest
         }
         manager.buttonNext = Node(null, "ButtonNext");
         manager.sucsessParticles = Hidden("Particles");
-        Node(null, "Phases/Phase0/Holder");
-        manager.gamePhases = Enumerable.Range(0, 3).Select(i => Phase(GameObject.Find("Phases").transform, "Phase" + i, "", 1, manager.NextPhase)).ToArray();
+        manager.gamePhases = OneItemPhases(3, manager.NextPhase);
         EngineHost.Frame();
         Assert.Equal(manager.horses[GlobalVariables.instantiatedHorseIndex].name + "(Clone)", manager.characterHolder.GetChild(0).name);
         Assert.False(manager.buttonNext.activeSelf);
