@@ -187,12 +187,12 @@ public class SoundManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Unlike Stop_GameplayMusic, every item Stop requires soundOn == 1. A sound started while on
-    /// keeps playing if soundOn changes before Stop is called.
+    /// Like Stop_GameplayMusic, every item Stop ignores soundOn, so a sound started while on still
+    /// stops after sound is switched off.
     /// </summary>
     public void Stop_ItemHardBrush()
     {
-        if (itemHardBrush.clip != null && soundOn == 1)
+        if (itemHardBrush.clip != null)
         {
             itemHardBrush.Stop();
         }
@@ -206,7 +206,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemSponge()
     {
-        if (itemSponge.clip != null && soundOn == 1)
+        if (itemSponge.clip != null)
         {
             itemSponge.Stop();
         }
@@ -220,7 +220,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemShower()
     {
-        if (itemShower.clip != null && soundOn == 1)
+        if (itemShower.clip != null)
         {
             itemShower.Stop();
         }
@@ -234,7 +234,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemGasoline()
     {
-        if (itemGasoline.clip != null && soundOn == 1)
+        if (itemGasoline.clip != null)
         {
             itemGasoline.Stop();
         }
@@ -248,7 +248,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemBlowTyre()
     {
-        if (itemBlowTyre.clip != null && soundOn == 1)
+        if (itemBlowTyre.clip != null)
         {
             itemBlowTyre.Stop();
         }
@@ -262,7 +262,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemSoftBrush()
     {
-        if (itemSoftBrush.clip != null && soundOn == 1)
+        if (itemSoftBrush.clip != null)
         {
             itemSoftBrush.Stop();
         }
@@ -276,7 +276,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemSpray()
     {
-        if (itemSpray.clip != null && soundOn == 1)
+        if (itemSpray.clip != null)
         {
             itemSpray.Stop();
         }
@@ -290,7 +290,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemTowel()
     {
-        if (itemTowel.clip != null && soundOn == 1)
+        if (itemTowel.clip != null)
         {
             itemTowel.Stop();
         }
@@ -307,7 +307,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemRake()
     {
-        if (itemRake.clip != null && soundOn == 1)
+        if (itemRake.clip != null)
         {
             itemRake.Stop();
         }
@@ -321,7 +321,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemWaterBucket()
     {
-        if (itemWaterBucket.clip != null && soundOn == 1)
+        if (itemWaterBucket.clip != null)
         {
             itemWaterBucket.Stop();
         }
@@ -335,7 +335,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemShovel()
     {
-        if (itemShovel.clip != null && soundOn == 1)
+        if (itemShovel.clip != null)
         {
             itemShovel.Stop();
         }
@@ -349,7 +349,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemSeed()
     {
-        if (itemSeed.clip != null && soundOn == 1)
+        if (itemSeed.clip != null)
         {
             itemSeed.Stop();
         }
@@ -363,7 +363,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemBroom()
     {
-        if (itemBroom.clip != null && soundOn == 1)
+        if (itemBroom.clip != null)
         {
             itemBroom.Stop();
         }
@@ -377,7 +377,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemScissors()
     {
-        if (itemScissors.clip != null && soundOn == 1)
+        if (itemScissors.clip != null)
         {
             itemScissors.Stop();
         }
@@ -391,7 +391,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemCreme()
     {
-        if (itemCreme.clip != null && soundOn == 1)
+        if (itemCreme.clip != null)
         {
             itemCreme.Stop();
         }
@@ -405,7 +405,7 @@ public class SoundManager : MonoBehaviour {
     }
     public void Stop_ItemRendgen()
     {
-        if (itemRendgen.clip != null && soundOn == 1)
+        if (itemRendgen.clip != null)
         {
             itemRendgen.Stop();
         }
@@ -427,7 +427,7 @@ public class SoundManager : MonoBehaviour {
     public static void StopSound(string s)
     {
         AudioSource source = GetSound(s);
-        if (source != null && source.clip != null && soundOn == 1)
+        if (source != null && source.clip != null)
         {
             source.Stop();
         }

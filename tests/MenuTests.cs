@@ -268,7 +268,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Sounds_play_only_while_sound_is_on_and_music_always_stops()
+    public void Sounds_play_only_while_sound_is_on_and_always_stop()
     {
         MenuManager menu = StartGame();
         SoundManager sound = SoundManager.Instance;
@@ -289,16 +289,12 @@ public class MenuTests : GameTest
             Assert.True(Source(play).isPlaying, play.Name);
         }
         SoundManager.soundOn = 0;
-        sound.Stop_ItemSpray();
-        sound.Stop_GameplayMusic();
-        Assert.True(sound.itemSpray.isPlaying);
-        Assert.False(sound.gameplayMusic.isPlaying);
-        SoundManager.soundOn = 1;
         foreach (MethodInfo stop in typeof(SoundManager).GetMethods().Where(m => m.Name.StartsWith("Stop_")))
         {
             stop.Invoke(sound, null);
             Assert.False(Source(stop).isPlaying, stop.Name);
         }
+        SoundManager.soundOn = 1;
 
         menu.ButtonClickSound();
         Assert.True(sound.buttonClick.isPlaying);
@@ -311,9 +307,9 @@ public class MenuTests : GameTest
 
         SoundManager.PlaySound("itemRake");
         Assert.True(SoundManager.IsSoundPlaying("itemRake"));
+        SoundManager.soundOn = 0;
         SoundManager.StopSound("itemRake");
         Assert.False(SoundManager.IsSoundPlaying("itemRake"));
-        SoundManager.soundOn = 0;
         SoundManager.PlaySound("itemRake");
         Assert.False(SoundManager.IsSoundPlaying("itemRake"));
         Assert.False(SoundManager.IsSoundPlaying("noSuchSound"));
