@@ -244,7 +244,7 @@ public class StandClassificationManager : MonoBehaviour
                     tmpT = baskets[i].GetChild(0).GetChild(j).GetChild(1);
                     tmpT.GetChild(0).GetComponent<BasicEffects_Other>().Effect_SoftAppear(0.02f);
                     tmpT.GetComponent<BasicEffects_Other>().Effect_FadeOut(0.02f);
-                    tmpItem.GetComponent<Image>().raycastTarget = true;
+                    tmpT.GetComponent<Image>().raycastTarget = true;
                     tmpT.GetComponent<ItemDrag>().targets.Clear();
                     // The rotten item can now only be dropped on the removal phase's target.
                     tmpT.GetComponent<ItemDrag>().targets.Add(gamePhases[1].GetChild(0).GetComponent<Collider2D>());

@@ -201,6 +201,7 @@ public class LevelTests : GameTest
         manager.itemsPerBasket = 3;
         manager.fruitsAndVegs = new[] { Fruit("Apple"), Fruit("Pear") };
         manager.itemPrefab = Item(null, "ItemFruit", Vector3.zero).gameObject;
+        manager.itemPrefab.GetComponent<Image>().raycastTarget = false;
         EngineHost.Prefab(manager.itemPrefab);
         Transform phases = Node(null, "Phases").transform;
         GameObject trash = Node(phases, "Trash/TrashCan", typeof(BoxCollider2D), typeof(TargetCondition_Trash));
@@ -226,6 +227,7 @@ public class LevelTests : GameTest
 
         ItemDrag[] rotten = items.Where(item => item.targets[0].gameObject == trash).ToArray();
         Assert.Equal(2, rotten.Length);
+        Assert.All(rotten, item => Assert.True(item.GetComponent<Image>().raycastTarget));
         foreach (ItemDrag item in rotten)
         {
             Place(item, 0.5f);
