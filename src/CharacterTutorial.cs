@@ -50,8 +50,8 @@ public class CharacterTutorial : MonoBehaviour {
     }
     public  void ShowCharacterTutorial(float delay)
     {
-        StopCoroutine(CShowCharacterTutorial(delay));
-        StartCoroutine(CShowCharacterTutorial(delay));
+        StopCoroutine("CShowCharacterTutorial");
+        StartCoroutine("CShowCharacterTutorial", delay);
     }
     private  IEnumerator CShowCharacterTutorial(float delay)
     {
@@ -137,8 +137,9 @@ public class CharacterTutorial : MonoBehaviour {
     {
         StopTalking();
         continueButtonHolder.SetActive(false);
-        StopCoroutine(CHideCharacterTutorial());
-        StartCoroutine(CHideCharacterTutorial());
+        StopCoroutine("CShowCharacterTutorial");
+        StopCoroutine("CHideCharacterTutorial");
+        StartCoroutine("CHideCharacterTutorial");
         if (SoundManager.Instance != null)
         {
             SoundManager.Instance.Play_ButtonClick();

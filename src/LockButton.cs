@@ -29,7 +29,8 @@ public class LockButton : MonoBehaviour {
 	void Awake()
 	{
 		//if unlockall or item is already unlocked then deactivate button
-		if (GlobalVariables.unlockAllOwned ||GlobalVariables.unlockedButtons.Contains(GetSaveString()) || GlobalVariables.unlockedButtonsForSession.Contains(GetSaveString()))
+		// Each key starts with "#", so a "#" after it keeps "...!1" from matching a saved "...!12".
+		if (GlobalVariables.unlockAllOwned ||(GlobalVariables.unlockedButtons + "#").Contains(GetSaveString() + "#") || (GlobalVariables.unlockedButtonsForSession + "#").Contains(GetSaveString() + "#"))
 		{
 			// Disabling in Awake stops Start from running while the button stays inactive.
 			gameObject.SetActive (false);

@@ -46,15 +46,15 @@ public class MenuManager : MonoBehaviour
                 {
                     child.localScale = new Vector3(0.7f, 0.7f, 1);
                 }
-                if (nativeAdHolder != null)
-                {
-                    nativeAdHolder.transform.localScale = new Vector3(0.8f, 0.8f, 1);
-                    nativeAdHolder.GetComponent<RectTransform>().anchoredPosition = new Vector3(230, 100);
-                }
             }
             catch (Exception e)
             {
                 Debug.Log("There is no UIButtonsHolder on this scene " + e);
+            }
+            if (nativeAdHolder != null)
+            {
+                nativeAdHolder.transform.localScale = new Vector3(0.8f, 0.8f, 1);
+                nativeAdHolder.GetComponent<RectTransform>().anchoredPosition = new Vector3(230, 100);
             }
         }
 
@@ -296,7 +296,7 @@ public class MenuManager : MonoBehaviour
                     {
 						disabledObjects [i].transform.Find ("AnimationHolder/Body/ButtonsHolder/ButtonOk").GetComponent<Button>().onClick.Invoke();
                     }
-					else if (disabledObjects [i].transform.Find ("AnimationHolder/Body/ButtonExit").GetComponent<Button> () != null) {
+					else if (disabledObjects [i].transform.Find ("AnimationHolder/Body/ButtonExit") != null && disabledObjects [i].transform.Find ("AnimationHolder/Body/ButtonExit").GetComponent<Button> () != null) {
 						disabledObjects [i].transform.Find ("AnimationHolder/Body/ButtonExit").GetComponent<Button>().onClick.Invoke();
 					}
 

@@ -37,11 +37,25 @@ public class MiniGameManager : MonoBehaviour
         if (PlayerPrefs.HasKey("LastLevelUnlocked"))
         {
             lastLevelUnlocked = PlayerPrefs.GetInt("LastLevelUnlocked");
+
+            // Lock states are not saved, so the levels opened before a restart open again, as
+            // MiniGameFinished opened them.
+            for (int i = 1; i <= lastLevelUnlocked; i++)
+            {
+                if (gameData.levels[i].miniGameLockType == EMiniGameLockType.LockedForProgress)
+                {
+                    gameData.levels[i].miniGameLockType = EMiniGameLockType.Unlocked;
+                    if (gameData.gameProgressType == EGameProgress.OneByOne && gameData.levels[i - 1].miniGameLockType == EMiniGameLockType.Unlocked)
+                    {
+                        gameData.levels[i - 1].miniGameLockType = EMiniGameLockType.LockedForProgress;
+                    }
+                }
+            }
         }
 
         if (PlayerPrefs.HasKey("GameFinished") && PlayerPrefs.GetString("GameFinished") == "true")
         {
-            gameFinished = true;
+            GameProgressCompleted();
         }
 
         DontDestroyOnLoad(this);
@@ -67,9 +81,8 @@ public class MiniGameManager : MonoBehaviour
         }
         else
         {
-            // Uses lastLevelUnlocked, so once the final level is unlocked any finished level
-            // completes the game.
-            if (lastLevelUnlocked == gameData.levels.Count - 1)
+            // Finishing the final level completes the game.
+            if (lastLevelPlayedIndex == gameData.levels.Count - 1)
             {
                 GameProgressCompleted();
             }

@@ -108,13 +108,12 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void Finishing_with_the_last_level_unlocked_completes_the_game_until_a_reset()
+    public void Finishing_the_last_level_completes_the_game_until_a_reset()
     {
         MapManager map = ToMap();
         MiniGameManager.lastLevelUnlocked = 4;
-        map.StartLevel(0);
+        map.StartLevel(4);
         EngineHost.Run(1.5f);
-        MiniGameManager.sublevelIndex = 1;
         Finish();
         Assert.True(MiniGameManager.gameFinished);
         Assert.Equal("true", PlayerPrefs.GetString("GameFinished"));
@@ -134,6 +133,25 @@ public class MapTests : GameTest
 
         EngineHost.Click(GameObject.Find("Map/UnlockButton"));
         Assert.True(MiniGameManager.gameFinished);
+    }
+
+    [Fact]
+    public void Levels_opened_before_a_restart_are_open_again()
+    {
+        PlayerPrefs.SetInt("LastLevelUnlocked", 2);
+        MapManager map = ToMap();
+
+        Assert.True(map.levelButtons[2].GetComponent<Button>().interactable);
+        Assert.False(map.levelButtons[4].GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void A_game_finished_before_a_restart_has_its_levels_open()
+    {
+        PlayerPrefs.SetString("GameFinished", "true");
+        MapManager map = ToMap();
+
+        Assert.True(map.levelButtons[4].GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -231,6 +249,7 @@ public class MapTests : GameTest
         string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         EngineHost.PrefsFile = file;
         GlobalVariables.coins = 5;
+        PlayerPrefs.SetString("UnlockedButtons", "#04_Crops!12");
         LockedItems("04_Crops", 0);
         Assert.Equal("10", Lock(1).transform.Find("Locks/CoinsLock/Price").GetComponent<Text>().text);
         Lock(1).CheckForRequirement();
@@ -241,7 +260,7 @@ public class MapTests : GameTest
         Lock(1).CheckForRequirement();
         Assert.Null(Lock(1));
         Assert.Equal(15, GlobalVariables.coins);
-        Assert.Equal("#04_Crops!1", PlayerPrefs.GetString("UnlockedButtons"));
+        Assert.Equal("#04_Crops!12#04_Crops!1", PlayerPrefs.GetString("UnlockedButtons"));
         EngineHost.Reset();
         EngineHost.PrefsFile = file;
         LockedItems("04_Crops", 0);
