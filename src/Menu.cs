@@ -5,17 +5,17 @@ public class Menu : MonoBehaviour
 {
 
 	//instance of animator
-	private Animator _animtor;
+	private Animator _animator;
 
 	//Property to set and get from animator's parameter "IsOpen"
 	public bool IsOpen {
 		get {
 			// Needs an Animator with a bool parameter "IsOpen". It is assigned in Awake, so it
 			// fails before that runs.
-			return _animtor.GetBool ("IsOpen");
+			return _animator.GetBool ("IsOpen");
 		}
 		set {
-			_animtor.SetBool ("IsOpen", value);
+			_animator.SetBool ("IsOpen", value);
 		}
 	}
 
@@ -24,7 +24,7 @@ public class Menu : MonoBehaviour
 	{
 
 		//get animator attached to this prefabs
-		_animtor = GetComponent<Animator> ();
+		_animator = GetComponent<Animator> ();
 
 		//stretching screen size
 		var rectTransform = GetComponent<RectTransform> ();
