@@ -32,7 +32,7 @@ public class MenuManager : MonoBehaviour
     /// ads and cross-promo only start from the second load.
     /// </summary>
     private static int mainSceneLoadCount = 0;
-    private CrosspromotionMenuManager cpmm;
+    private CrosspromotionMenuManager crosspromotionMenuManager;
 
     void Start ()
     {
@@ -106,18 +106,18 @@ public class MenuManager : MonoBehaviour
 
         if (Application.loadedLevelName == "MainScene")
         {
-            cpmm = GameObject.Find("CanvasPromotion").GetComponent<CrosspromotionMenuManager>();
+            crosspromotionMenuManager = GameObject.Find("CanvasPromotion").GetComponent<CrosspromotionMenuManager>();
             // Hiding the banner while the cross-promo screens are open, and showing it again on
             // either exit button.
             GameObject.Find ("ButtonScriptMoreGames").GetComponent<Button> ().onClick.AddListener (() => 
             {
                 AdsManager.Instance.HideBanner(true);
             });
-            cpmm.exitOfferwall.onClick.AddListener(() =>
+            crosspromotionMenuManager.exitOfferwall.onClick.AddListener(() =>
             {
                 AdsManager.Instance.ShowBanner(true);
             });
-            cpmm.exitInterstitial.onClick.AddListener(() =>
+            crosspromotionMenuManager.exitInterstitial.onClick.AddListener(() =>
             {
                 AdsManager.Instance.ShowBanner(true);
             });
@@ -267,15 +267,15 @@ public class MenuManager : MonoBehaviour
 
             // Back first closes an open offerwall or cross-promo interstitial through its own exit
             // button, so the banner comes back.
-            if (cpmm != null)
+            if (crosspromotionMenuManager != null)
             {
-                if (cpmm.exitOfferwall.gameObject.activeInHierarchy)
+                if (crosspromotionMenuManager.exitOfferwall.gameObject.activeInHierarchy)
                 {
-                    cpmm.exitOfferwall.onClick.Invoke();
+                    crosspromotionMenuManager.exitOfferwall.onClick.Invoke();
                     return;
-                }else if(cpmm.exitInterstitial.gameObject.activeInHierarchy)
+                }else if(crosspromotionMenuManager.exitInterstitial.gameObject.activeInHierarchy)
                 {
-                    cpmm.exitInterstitial.onClick.Invoke();
+                    crosspromotionMenuManager.exitInterstitial.onClick.Invoke();
                     return;
                 }
             }
@@ -581,13 +581,13 @@ public class MenuManager : MonoBehaviour
         menuButtons.SetBool("MenuOpen", !menuButtons.GetBool("MenuOpen"));
     }
 
-	public void ShowLevelCompletedPopUp(int ammount)
+	public void ShowLevelCompletedPopUp(int amount)
 	{
-		GlobalVariables.ChangeCoins(ammount);
+		GlobalVariables.ChangeCoins(amount);
 
 		if (levelCompletedPopUp != null)
 		{
-			levelCompletedPopUp.transform.Find ("AnimationHolder/Body/ContentCoins/CoinsEarned").GetComponent<Text> ().text = ammount.ToString();
+			levelCompletedPopUp.transform.Find ("AnimationHolder/Body/ContentCoins/CoinsEarned").GetComponent<Text> ().text = amount.ToString();
 			
 			ShowPopUpMenu(levelCompletedPopUp);
 		}
