@@ -19,8 +19,8 @@ public class BasketClass : MonoBehaviour
     private int tmpRndTrgt;
     private Transform tmpItemPositionTransformHolder;
 
-    private WaitForEndOfFrame wfeof = new WaitForEndOfFrame();
-    private WaitForFixedUpdate wffu = new WaitForFixedUpdate();
+    private WaitForEndOfFrame waitForEndOfFrame = new WaitForEndOfFrame();
+    private WaitForFixedUpdate waitForFixedUpdate = new WaitForFixedUpdate();
 
     void Awake()
     {
@@ -90,14 +90,14 @@ public class BasketClass : MonoBehaviour
     IEnumerator CMoveTowards(Transform item, Transform target)
     {
         // Waits a frame so layout and parenting settle before the item starts moving.
-        yield return wfeof;
+        yield return waitForEndOfFrame;
        
         while(Vector3.Distance(item.position, target.position) > 0.1f)
         {
             // Moves 0.2 units per physics step, so speed depends on the fixed timestep rather than
             // frame rate.
             item.position = Vector3.MoveTowards(item.position, target.position, 0.2f);
-            yield return wffu;
+            yield return waitForFixedUpdate;
         }
         item.position = target.position;
         // Parenting under the slot happens only on arrival; the stand manager later detects filled

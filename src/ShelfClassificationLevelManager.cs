@@ -46,8 +46,8 @@ public class ShelfClassificationLevelManager : MonoBehaviour
     private float bgTargetX = 0;
     private bool allShelfsDone = false;
 
-    private WaitForEndOfFrame wfeof = new WaitForEndOfFrame();
-    private WaitForFixedUpdate wffu = new WaitForFixedUpdate();
+    private WaitForEndOfFrame waitForEndOfFrame = new WaitForEndOfFrame();
+    private WaitForFixedUpdate waitForFixedUpdate = new WaitForFixedUpdate();
     #region Unity
 
     /// <summary>
@@ -319,7 +319,7 @@ public class ShelfClassificationLevelManager : MonoBehaviour
             shelfsHolder.GetComponent<RectTransform>().anchoredPosition = shelfsAnchoredPos;
             bgElementsHolder.GetComponent<RectTransform>().anchoredPosition = bgAnchoredPos;
 
-            yield return wfeof;
+            yield return waitForEndOfFrame;
         }
 
         // After the last shelf currentShelf equals the box count and indexing would go out of

@@ -31,7 +31,7 @@ public class StandClassificationManager : MonoBehaviour
     private int tempPhaseIndex;
     private int tmpRnd;
     private GameObject tmpItem;
-    private WaitForEndOfFrame wfeof = new WaitForEndOfFrame();
+    private WaitForEndOfFrame waitForEndOfFrame = new WaitForEndOfFrame();
 
     private List<Transform> baskets = new List<Transform>();
 
@@ -162,7 +162,7 @@ public class StandClassificationManager : MonoBehaviour
             tmpItem.transform.localScale = Vector3.one;
             tmpItem.GetComponent<ItemDrag>().itemDone.AddListener(ItemDoneInPhase);
         }
-        yield return wfeof;
+        yield return waitForEndOfFrame;
 
         for (int i = 0; i < baskets.Count; i++)
         {
@@ -192,14 +192,14 @@ public class StandClassificationManager : MonoBehaviour
             }
         }
 
-        yield return wfeof;
+        yield return waitForEndOfFrame;
 
         for (int i = 0; i < gamePhases[0].Find("ItemsHolder").childCount; i++)
         {
             gamePhases[0].Find("ItemsHolder").GetChild(i).GetComponent<ItemDrag>().Initialize();
         }
 
-        yield return wfeof;
+        yield return waitForEndOfFrame;
 
         itemsDoneInCurrentPhase = 0;
         itemsInCurrentPhase = gamePhases[0].Find("ItemsHolder").childCount;
@@ -261,7 +261,7 @@ public class StandClassificationManager : MonoBehaviour
 
     private IEnumerator CInitializePhaseThree()
     {
-        yield return wfeof;
+        yield return waitForEndOfFrame;
 
         for (int i = 0; i < baskets.Count; i++)
         {
@@ -289,7 +289,7 @@ public class StandClassificationManager : MonoBehaviour
 
 
 
-        yield return wfeof;
+        yield return waitForEndOfFrame;
 
         // Assumes both phases have an Animator, unlike the guarded calls elsewhere.
         gamePhases[currentPhase - 1].GetComponent<Animator>().Play("PhaseDepartToRight");
