@@ -19,7 +19,7 @@ public class MapButtonTimer : MonoBehaviour
     TimeSpan timerTick = new TimeSpan(0, 0, 1);
     TimeSpan rewardTick = new TimeSpan(0, 30, 0);
     WaitForSeconds waitForSec = new WaitForSeconds(1f);
-    private Coroutine crtn;
+    private Coroutine rewardCoinsCoroutine;
     private string prefsTempTime;
     private string tempTimeDifString;
     private int notifTimer;
@@ -186,9 +186,9 @@ public class MapButtonTimer : MonoBehaviour
             PlayerPrefs.SetInt("MapButtonReward" + name.ToString(), 0);
             rewardReady = false;
             // Keeps one payout at a time if the chest is tapped again within the payout delays.
-            if (crtn == null)
+            if (rewardCoinsCoroutine == null)
             {
-                crtn = StartCoroutine(CRewardCoins());
+                rewardCoinsCoroutine = StartCoroutine(CRewardCoins());
             }
 
             // TimerFinished deleted the timer key, so this call starts a fresh wait four seconds
@@ -206,6 +206,6 @@ public class MapButtonTimer : MonoBehaviour
         GlobalVariables.ChangeCoins(1);
         yield return new WaitForSeconds(0.1f);
         GlobalVariables.ChangeCoins(1);
-        crtn = null;
+        rewardCoinsCoroutine = null;
     }
 }
