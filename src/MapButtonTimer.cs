@@ -36,9 +36,9 @@ public class MapButtonTimer : MonoBehaviour
 
         // State is keyed by GameObject name, so two timer buttons with the same name share one
         // timer and one reward flag.
-        if (PlayerPrefs.HasKey("MapButtonReward" + name.ToString()))
+        if (PlayerPrefs.HasKey("MapButtonReward" + name))
         {
-            if(PlayerPrefs.GetInt("MapButtonReward" + name.ToString()) == 0)
+            if(PlayerPrefs.GetInt("MapButtonReward" + name) == 0)
             {
                 rewardReady = false;
             }
@@ -52,11 +52,11 @@ public class MapButtonTimer : MonoBehaviour
 
         // A saved end time is resumed only while no reward is waiting; if it passed while the app
         // was closed, the chest becomes ready at once.
-        if (PlayerPrefs.HasKey("MapButtonTimer" + name.ToString()) && rewardReady == false)
+        if (PlayerPrefs.HasKey("MapButtonTimer" + name) && rewardReady == false)
         {
             GetComponent<Button>().enabled = false;
 
-            prefsTempTime = PlayerPrefs.GetString("MapButtonTimer" + name.ToString());
+            prefsTempTime = PlayerPrefs.GetString("MapButtonTimer" + name);
             // If the stored text does not parse, endTime stays DateTime.MinValue, the difference
             // is negative and the chest is made ready.
             DateTime.TryParse(prefsTempTime, out endTime);
@@ -86,7 +86,7 @@ public class MapButtonTimer : MonoBehaviour
 
         // Runs after Awake, so a timer Awake resumed or a waiting reward is never overwritten with
         // a new end time.
-        if ((PlayerPrefs.HasKey("MapButtonTimer" + name.ToString()) == false) && (rewardReady == false))
+        if ((PlayerPrefs.HasKey("MapButtonTimer" + name) == false) && (rewardReady == false))
         {
             timerText.text = string.Empty;
             transform.GetChild(0).gameObject.SetActive(true);
@@ -95,7 +95,7 @@ public class MapButtonTimer : MonoBehaviour
 
             currentTime = DateTime.Now;
             endTime = currentTime + timeToWait;
-            PlayerPrefs.SetString("MapButtonTimer" + this.name.ToString(), endTime.ToString());
+            PlayerPrefs.SetString("MapButtonTimer" + name, endTime.ToString());
             PlayerPrefs.Save();
             timeDifference = endTime.Subtract(currentTime);
 
@@ -106,7 +106,7 @@ public class MapButtonTimer : MonoBehaviour
     public void RewardTime()
     {
         // Only a running wait has its end time saved.
-        if (!PlayerPrefs.HasKey("MapButtonTimer" + name.ToString()))
+        if (!PlayerPrefs.HasKey("MapButtonTimer" + name))
         {
             return;
         }
@@ -121,7 +121,7 @@ public class MapButtonTimer : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetString("MapButtonTimer" + name.ToString(), endTime.ToString());
+            PlayerPrefs.SetString("MapButtonTimer" + name, endTime.ToString());
             PlayerPrefs.Save();
         }
     }
@@ -133,15 +133,15 @@ public class MapButtonTimer : MonoBehaviour
         // String-based stop matches the string-based StartCoroutine("CTimer") calls.
         StopCoroutine("CTimer");
 
-        if (PlayerPrefs.HasKey("MapButtonTimer" + name.ToString()))
+        if (PlayerPrefs.HasKey("MapButtonTimer" + name))
         {
-            PlayerPrefs.DeleteKey("MapButtonTimer" + name.ToString());
+            PlayerPrefs.DeleteKey("MapButtonTimer" + name);
             PlayerPrefs.Save();
         }
 
 
         transform.GetChild(0).gameObject.SetActive(false);
-        PlayerPrefs.SetInt("MapButtonReward" + name.ToString(), 1);
+        PlayerPrefs.SetInt("MapButtonReward" + name, 1);
         rewardReady = true;
         GetComponent<Button>().enabled = true;
 
@@ -183,7 +183,7 @@ public class MapButtonTimer : MonoBehaviour
         {
             timerFinishedAnimator.Play("ChestOpen");
             GameObject.Find("Canvas/UIButtonsHolder/CoinsBg/AnimationHolder").GetComponent<Animator>().Play("GetCoinsCounter");
-            PlayerPrefs.SetInt("MapButtonReward" + name.ToString(), 0);
+            PlayerPrefs.SetInt("MapButtonReward" + name, 0);
             rewardReady = false;
             // Keeps one payout at a time if the chest is tapped again within the payout delays.
             if (rewardCoinsCoroutine == null)
