@@ -157,7 +157,7 @@ public class StandClassificationManager : MonoBehaviour
         // when indexed.
         for (int i = 0; i < baskets.Count * itemsPerBasket; i++)
         {
-            tmpItem = Instantiate(itemPrefab, gamePhases[0].Find("ItemsHolder")) as GameObject;
+            tmpItem = Instantiate(itemPrefab, gamePhases[0].Find("ItemsHolder"));
             tmpItem.name = "ItemFruit";
             tmpItem.transform.localScale = Vector3.one;
             tmpItem.GetComponent<ItemDrag>().itemDone.AddListener(ItemDoneInPhase);
@@ -269,7 +269,7 @@ public class StandClassificationManager : MonoBehaviour
             {
                 if (!entry.Value)
                 {
-                    tmpItem = Instantiate(itemPrefab, gamePhases[2].GetChild(0).Find("ItemsHolder")) as GameObject;
+                    tmpItem = Instantiate(itemPrefab, gamePhases[2].GetChild(0).Find("ItemsHolder"));
                     tmpItem.name = "ItemFruit";
                     // Scatters refill items randomly over a 180 by 70 area of the holder.
                     tmpItem.transform.localPosition = new Vector2(UnityEngine.Random.Range(0f, 180f), UnityEngine.Random.Range(0f, 70f));
